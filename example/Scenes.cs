@@ -1,0 +1,137 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// What each scene file would hold: the objects with their names, places and sizes, the
+/// inspector's values and the buttons' OnClick entries. Sounds and pictures are named placeholders.
+/// </summary>
+public static class Scenes
+{
+    public static void Build(int scene)
+    {
+        switch (scene)
+        {
+            case 0:
+                MainMenu();
+                break;
+            case 1:
+                Selection();
+                break;
+            default:
+                Engine.Log("scene " + scene + " is not built yet");
+                break;
+        }
+    }
+
+    static GameObject Make(string name, float x, float y, GameObject parent = null)
+    {
+        GameObject made = new GameObject(name);
+        made.transform.parent = parent?.transform;
+        made.transform.localPosition = new Vector3(x, y, 0f);
+        return made;
+    }
+
+    static SpriteRenderer Sprite(string name, float x, float y, float width, float height, GameObject parent = null)
+    {
+        SpriteRenderer renderer = Make(name, x, y, parent).AddComponent<SpriteRenderer>();
+        renderer.sprite = new Sprite(name);
+        renderer.size = new Vector2(width, height);
+        return renderer;
+    }
+
+    static ParticleSystem Particles(string name)
+    {
+        return Make(name, 0f, 0f).AddComponent<ParticleSystem>();
+    }
+
+    static AudioSource Sound(string name, GameObject owner = null)
+    {
+        AudioSource source = (owner ?? Make(name, 0f, 0f)).AddComponent<AudioSource>();
+        source.clip = new AudioClip(name);
+        return source;
+    }
+
+    static GameObject Button(string name, float x, float y, UnityAction onClick, GameObject parent = null)
+    {
+        GameObject button = Make(name, x, y, parent);
+        button.AddComponent<Button>().onClick.AddListener(onClick);
+        return button;
+    }
+
+    /// <summary>A Play, Next or Home button, with its particles, shown or not.</summary>
+    static GameObject NextButton(string name, float x, float y, int scene, bool shown, UnityAction onClick = null, GameObject parent = null)
+    {
+        GameObject button = Make(name, x, y, parent);
+        Button click = button.AddComponent<Button>();
+        if (onClick != null)
+        {
+            click.onClick.AddListener(onClick);
+        }
+        GoToNextSceneScript next = button.AddComponent<GoToNextSceneScript>();
+        next.sceneNumber = scene;
+        next.hit = Particles(name + "Hit");
+        button.SetActive(shown);
+        return button;
+    }
+
+    static void Camera(float x)
+    {
+        Make("Main Camera", x, 0f).AddComponent<Camera>().transform.position = new Vector3(x, 0f, -10f);
+    }
+
+    static void MainMenu()
+    {
+        Camera(0f);
+        MainScene main = Make("MainScene", 0f, 0f).AddComponent<MainScene>();
+        main.title = Sprite("Title", 0f, 3.5f, 6f, 1.5f).gameObject;
+        main.LargeTank = Sprite("LargeTank", -4f, -1f, 3f, 4f).gameObject;
+        main.colaTextureInLargeTank = Sprite("ColaTexture", 0f, 0f, 3f, 4f, main.LargeTank);
+        main.FillingMachine = Make("FillingMachine", 4f, -1f).AddComponent<Animator>();
+        AudioSource music = Sound("BackgroundMusic");
+        music.loop = true;
+        music.Play();
+        Sound("WelcomeToEnergyColaDrinkFactory");
+        GameObject play = NextButton("Play", 0f, -3f, 1, true);
+        play.GetComponent<GoToNextSceneScript>().showAdmobInterstitial = true;
+
+        ExitPopUp exit = Make("ExitPopUp", 0f, 0f).AddComponent<ExitPopUp>();
+        exit.playOfMainPage = play;
+        exit.rateOfMainPage = Button("Rate", 5f, -3f, main.RateUsButton);
+        exit.blackTexture = Sprite("BlackTexture", 0f, 0f, 20f, 12f).gameObject;
+        exit.ExitPopBg = Sprite("ExitPopBg", 0f, 0f, 8f, 5f).gameObject;
+        Button("Yes", -1.5f, -1f, exit.YesButton, exit.ExitPopBg);
+        Button("No", 1.5f, -1f, exit.NoButton, exit.ExitPopBg);
+        exit.buttonAudioSource = Sound("ButtonClick", exit.gameObject);
+        exit.buttonClickSound = exit.buttonAudioSource.clip;
+
+        // Kept singletons: when this scene loads again, the copies built here destroy themselves.
+        GameObject soundObject = Make("SoundManager", 0f, 0f);
+        AudioSource effectSource = soundObject.AddComponent<AudioSource>(), loopSource = soundObject.AddComponent<AudioSource>();
+        SoundManager sounds = soundObject.AddComponent<SoundManager>();
+        sounds.effectSource = effectSource;
+        sounds.loopSource = loopSource;
+        sounds.PSCompletionEffect = new AudioClip("PSCompletionEffect");
+        sounds.buttonClick = new AudioClip("ButtonClick");
+        sounds.hitPSEffect = new AudioClip("HitPSEffect");
+        sounds.LetsPlay = new AudioClip("LetsPlay");
+        sounds.LetsGetCreative = new AudioClip("LetsGetCreative");
+        sounds.arrayOfCheerUps = new[] { new AudioClip("WellDone"), new AudioClip("Awesome"), new AudioClip("Excellent") };
+
+        GameObject faderObject = Make("ScreenFader", 0f, 0f);
+        SpriteRenderer overlay = Sprite("BlackOverlay", 0f, 0f, 100f, 100f, faderObject);
+        overlay.color = new Color(0f, 0f, 0f, 0f);
+        overlay.sortingOrder = 1000;
+        ScreenFader fader = faderObject.AddComponent<ScreenFader>();
+        fader.blackOverlay = overlay;
+        fader.FadingSpeed = 1f;
+    }
+
+    static void Selection()
+    {
+        Camera(0f);
+        SelectionScene selection = Make("SelectionScene", 0f, 0f).AddComponent<SelectionScene>();
+        NextButton("BottleButton", -3f, 0f, 2, true, () => selection.SelectItem(0));
+        NextButton("CanButton", 3f, 0f, 2, true, () => selection.SelectItem(1));
+    }
+}

@@ -1,0 +1,104 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in keeps its state in statics: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test plays the game from scene 0 through the example's commands.</summary>
+public class GameTests
+{
+    readonly StringWriter trace = new StringWriter();
+
+    void Play(params string[] commands)
+    {
+        if (Engine.output != trace)
+        {
+            Engine.output = trace;
+            Program.Begin();
+        }
+        foreach (string command in commands)
+        {
+            Program.Run(command);
+        }
+    }
+
+    int Count(string line)
+    {
+        return trace.ToString().Split('\n').Count(l => l.TrimEnd().EndsWith(" " + line));
+    }
+
+    static GameObject Shown(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    [Fact]
+    public void MainMenuStartsAndKeepsOneMusic()
+    {
+        Play("wait 4.3");
+        Assert.Equal(1, Count("sound WelcomeToEnergyColaDrinkFactory"));
+        Assert.Equal(2, Count("animation FillingMachine FillingMachineAnimation_Bottle"));
+        Assert.NotEqual(0f, Shown("Title").transform.rotation.eulerAngles.z);
+
+        LoadingScene.LoadScene(0);
+        Play("wait 1");
+        Assert.Single(Engine.objects, o => o.name == "BackgroundMusic");
+        Assert.Single(Engine.objects, o => o.name == "SoundManager");
+        Assert.Equal(2, Count("sound WelcomeToEnergyColaDrinkFactory"));
+    }
+
+    [Fact]
+    public void EscapeOpensTheExitPopupNoClosesItYesQuits()
+    {
+        Play("key escape");
+        Assert.NotNull(Shown("ExitPopBg"));
+        Assert.Null(Shown("Play"));
+        Assert.Null(Shown("Rate"));
+
+        Play("press No");
+        Assert.Null(Shown("ExitPopBg"));
+        Assert.NotNull(Shown("Play"));
+        Assert.NotNull(Shown("Rate"));
+
+        Play("key escape", "press Yes");
+        Assert.True(Engine.quit);
+    }
+
+    [Fact]
+    public void RateUsOpensTheStorePage()
+    {
+        Play("press Rate");
+        Assert.Equal(1, Count("open " + TsAdsManager.storePage));
+    }
+
+    [Fact]
+    public void PlayShowsItsAdFadesOutAndLoadsSceneOne()
+    {
+        Play("press Play", "wait 0.5");
+        SpriteRenderer overlay = Shown("BlackOverlay").GetComponent<SpriteRenderer>();
+        Assert.Equal(1, Count("ad AdMob interstitial"));
+        Assert.Equal(1, Count("particles PlayHit play"));
+        Assert.InRange(overlay.color.a, 0.3f, 0.7f);
+        Assert.Equal(0, Count("scene 1"));
+
+        Play("wait 0.6");
+        Assert.Equal(1, Count("scene 1"));
+        Play("wait 1.1");
+        Assert.Equal(0f, overlay.color.a);
+    }
+
+    [Fact]
+    public void TheSelectionButtonsSetTheItemNumberAndGoOn()
+    {
+        Play("press Play", "wait 1.1", "press CanButton", "wait 1.1");
+        Assert.Equal(1, SelectionScene.itemNumber);
+        Assert.Equal(1, Count("scene 2"));
+
+        Program.Begin();
+        Play("press Play", "wait 1.1", "press BottleButton", "wait 1.1");
+        Assert.Equal(0, SelectionScene.itemNumber);
+        Assert.Equal(2, Count("scene 2"));
+    }
+}
