@@ -18,6 +18,9 @@ public static class Scenes
             case 1:
                 Selection();
                 break;
+            case 2:
+                ColaMaking();
+                break;
             default:
                 Engine.Log("scene " + scene + " is not built yet");
                 break;
@@ -133,5 +136,76 @@ public static class Scenes
         SelectionScene selection = Make("SelectionScene", 0f, 0f).AddComponent<SelectionScene>();
         NextButton("BottleButton", -3f, 0f, 2, true, () => selection.SelectItem(0));
         NextButton("CanButton", 3f, 0f, 2, true, () => selection.SelectItem(1));
+    }
+
+    /// <summary>Three ingredients, each with its label (Animator) and pouring particles.</summary>
+    static GameObject Ingredients(string name)
+    {
+        GameObject set = Make(name, 0.3f, 1.2f);
+        string[] names = { "Sugar", "Caramel", "Flavour" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            GameObject ingredient = Sprite(names[i], 1.3f * i - 1.3f, 0f, 0.8f, 0.8f, set).gameObject;
+            Make("Text", 0f, 0.6f, ingredient).AddComponent<Animator>();
+            Make("PouringPS", 0f, -0.5f, ingredient).AddComponent<ParticleSystem>();
+        }
+        set.SetActive(false);
+        return set;
+    }
+
+    /// <summary>Two items off to the right, under a parent of their own.</summary>
+    static GameObject[] Items(string group, string name, float y, bool bottle)
+    {
+        GameObject parent = Make(group, 13f, y);
+        GameObject[] items = new GameObject[2];
+        for (int i = 0; i < items.Length; i++)
+        {
+            items[i] = Sprite(name, 1.5f * i, 0f, 0.8f, bottle ? 2f : 1.2f, parent).gameObject;
+            if (bottle)
+            {
+                SpriteRenderer liquid = Sprite("BottleLiquid", 0f, -0.5f, 0.7f, 0.2f, items[i]);
+                liquid.transform.localScale = new Vector3(1f, 0.1f, 1f);
+            }
+        }
+        return items;
+    }
+
+    static void ColaMaking()
+    {
+        Camera(-5f);
+        ColaMakingScene scene = Make("ColaMakingScene", 0f, 0f).AddComponent<ColaMakingScene>();
+        scene.waterValv = Sprite("WaterValve", -6.51f, 0.7f, 0.8f, 0.8f).gameObject;
+        scene.arrayOfCandleFire = new[] { Particles("CandleFire1"), Particles("CandleFire2") };
+        GameObject smallTank = Sprite("SmallTank", -4.5f, 1f, 1.5f, 2f).gameObject;
+        scene.waterInSmallTank = Sprite("WaterInSmallTank", 0f, 0f, 1.4f, 1.8f, smallTank).transform;
+        scene.waterInSmallTankPS = Particles("WaterInSmallTankPS");
+        scene.setOfItemIngredients = new[] { Ingredients("BottleIngredients"), Ingredients("CanIngredients") };
+        scene.handle = Sprite("Handle", 0.02f, -2.7f, 0.8f, 0.8f);
+
+        scene.LargeTank = Sprite("LargeTank", -2.5f, -0.8f, 2.5f, 3f).gameObject;
+        Make("WaterPS", 0f, 1.5f, scene.LargeTank).AddComponent<ParticleSystem>();
+        scene.waterInLargeTank = Sprite("WaterInLargeTank", 0f, 0f, 2.4f, 2.8f, scene.LargeTank).transform;
+        scene.waterInLargeTank.localScale = new Vector3(1f, 0f, 1f);
+        scene.colaTextureInLargeTank = Sprite("ColaTexture", 0f, 0f, 2.4f, 2.8f, scene.LargeTank);
+        scene.colaTextureInLargeTank.color = new Color(1f, 1f, 1f, 0f);
+
+        scene.ArrayOfBottles = Items("Bottles", "Bottle", -1f, true);
+        scene.ArrayOfCans = Items("Cans", "Can", -3f, false);
+        scene.fillingMachine = Make("FillingMachine", 4.84f, 1.2f);
+        scene.fillingMachine.AddComponent<Animator>();
+        GameObject pipe = Make("FillerPipe", 0f, 0f, Make("FillerPipeHandle", 0f, 0f, Make("FillerPipeBase", 0f, 0f, scene.fillingMachine)));
+        Make("WaterPS", 0f, -0.5f, pipe).AddComponent<ParticleSystem>();
+        Make("BottlePlace", 4.84f, -1.7f).AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 1.6f);
+        scene.ConveyBelt = Sprite("ConveyBelt", 6f, -2.8f, 8f, 0.4f).gameObject;
+
+        scene.waterSound = new AudioClip("WaterSound");
+        scene.pouringSound = new AudioClip("PouringSound");
+        scene.fillingBottleSound = new AudioClip("FillingBottleSound");
+        scene.Fireworks = Particles("Fireworks");
+        scene.heart = Particles("Heart");
+        scene.oneStar = Particles("OneStar");
+        scene.nextButton = NextButton("Next", 14f, -4f, 3, false);
+        scene.indicator = Sprite("Indicator", 0f, 0f, 0.5f, 1f).gameObject;
+        scene.indicator.SetActive(false);
     }
 }

@@ -384,9 +384,8 @@ public class ColaMakingScene : MonoBehaviour {
 		if (selectedItem != null)
 		{
 			selectedItem.GetComponent<SpriteRenderer>().sortingOrder = prevoiousSortingOrder;
-			// The saved value is a world position but it is restored as a local one; the two match
-			// only while the item's parent has no offset.
-			selectedItem.transform.localPosition = previousPosition;
+			// Back to the world position saved when the item was picked up, as LastScene does.
+			selectedItem.transform.position = previousPosition;
 
 			selectedItem = null;
 			stop = false;

@@ -29,6 +29,18 @@ public class GameTests
         return trace.ToString().Split('\n').Count(l => l.TrimEnd().EndsWith(" " + line));
     }
 
+    /// <summary>Plays from scene 0 up to the start of the given scene, with bottles or cans.</summary>
+    void PlayTo(int scene, string item)
+    {
+        Play("press Play", "wait 1.1", "press " + item + "Button", "wait 1.1");
+        if (scene > 2)
+        {
+            Play("tap WaterValve", "wait 12.6", "tap Sugar", "wait 2", "tap Caramel", "wait 2", "tap Flavour", "wait 2");
+            Play("tap Handle", "wait 7.6", "drag 11.13,0.97 BottlePlace", "wait 7.6", "drag 11.13,0.97 BottlePlace", "wait 7.6");
+            Play("press Next", "wait 1.1");
+        }
+    }
+
     static GameObject Shown(string name)
     {
         return GameObject.Find(name);
@@ -100,5 +112,48 @@ public class GameTests
         Play("press Play", "wait 1.1", "press BottleButton", "wait 1.1");
         Assert.Equal(0, SelectionScene.itemNumber);
         Assert.Equal(2, Count("scene 2"));
+    }
+
+    [Fact]
+    public void ColaMakingFillsTheBottles()
+    {
+        PlayTo(3, "Bottle");
+        Assert.Equal(1, Count("loop WaterSound"));
+        Assert.Equal(3, Count("particles PouringPS play"));
+        Assert.Equal(2, Count("animation FillingMachine FillingMachineAnimation_Bottle"));
+        Assert.Equal(1, Count("shown Next"));
+        Assert.Equal(1, Count("scene 3"));
+        GameObject[] bottles = Engine.objects.Where(o => o.name == "Bottle").ToArray();
+        Assert.All(bottles, b => Assert.True(b.transform.Find("BottleLiquid").GetComponent<SpriteRenderer>().size.y > 4f));
+    }
+
+    [Fact]
+    public void ColaMakingFillsTheCansWithTheirOwnAnimationAndSound()
+    {
+        PlayTo(3, "Can");
+        Assert.Equal(2, Count("animation FillingMachine FillingMachineAnimation_Can"));
+        Assert.Equal(2, Count("sound FillingBottleSound"));
+        Assert.Equal(0, Count("animation FillingMachine FillingMachineAnimation_Bottle"));
+        Assert.Equal(1, Count("scene 3"));
+    }
+
+    [Fact]
+    public void TheHandleDoesNothingBeforeTheIngredientsArePoured()
+    {
+        PlayTo(2, "Bottle");
+        Play("tap WaterValve", "wait 12.6", "tap Handle", "wait 7");
+        Assert.False(Shown("Handle").GetComponent<SpriteRenderer>().flipY);
+        Assert.Equal(1, Count("particles Fireworks play"));
+    }
+
+    [Fact]
+    public void AnItemReleasedAwayFromItsPlaceGoesBack()
+    {
+        PlayTo(2, "Can");
+        Play("tap WaterValve", "wait 12.6", "tap Sugar", "wait 2", "tap Caramel", "wait 2", "tap Flavour", "wait 2");
+        Play("tap Handle", "wait 7.6", "drag 11.13,0.97 9,0");
+        Vector3 back = Shown("Can").transform.position;
+        Assert.Equal(11.13f, back.x, 0.001f);
+        Assert.Equal(0.97f, back.y, 0.001f);
     }
 }
