@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -20,6 +21,12 @@ public static class Scenes
                 break;
             case 2:
                 ColaMaking();
+                break;
+            case 3:
+                Decoration();
+                break;
+            case 4:
+                Carbonation();
                 break;
             default:
                 Engine.Log("scene " + scene + " is not built yet");
@@ -207,5 +214,100 @@ public static class Scenes
         scene.nextButton = NextButton("Next", 14f, -4f, 3, false);
         scene.indicator = Sprite("Indicator", 0f, 0f, 0.5f, 1f).gameObject;
         scene.indicator.SetActive(false);
+    }
+
+    static Sprite[] Pictures(string name)
+    {
+        return new[] { new Sprite(name + "1"), new Sprite(name + "2"), new Sprite(name + "3") };
+    }
+
+    /// <summary>
+    /// Hidden items on a belt, each with a Cover; on the carbonation belt the covers show and each
+    /// item has its GassPS.
+    /// </summary>
+    static GameObject[] BeltItems(string name, GameObject belt, int count, float firstX, float spacing, bool carbonation)
+    {
+        GameObject[] items = new GameObject[count];
+        for (int i = 0; i < count; i++)
+        {
+            items[i] = Sprite(name, firstX - spacing * i, 1.2f, 0.8f, name == "Bottle" ? 2f : 1.2f, belt).gameObject;
+            Make("Cover", 0f, 0f, items[i]).AddComponent<SpriteRenderer>().enabled = carbonation;
+            if (carbonation)
+            {
+                Make("GassPS", 0f, 1f, items[i]).AddComponent<ParticleSystem>();
+            }
+            items[i].SetActive(false);
+        }
+        return items;
+    }
+
+    /// <summary>A hidden panel of three texture buttons, each picking its texture.</summary>
+    static GameObject TexturePanel(string name, GameObject grid, System.Action<int> pick)
+    {
+        GameObject panel = Make(name + "Panel", 0f, 0f, grid);
+        for (int i = 0; i < 3; i++)
+        {
+            int texture = i;
+            Button(name + (i + 1), 0f, 2f - 2f * i, () => pick(texture), panel);
+        }
+        panel.SetActive(false);
+        return panel;
+    }
+
+    static void Decoration()
+    {
+        Camera(0f);
+        DecorationScene scene = Make("DecorationScene", 0f, 0f).AddComponent<DecorationScene>();
+        scene.gridPanel = Make("GridPanel", -5.5f, 0f);
+        scene.arrayOfPanels = new[] { TexturePanel("BottleTexture", scene.gridPanel, scene.setCurrentBottleTextureTo), TexturePanel("CanTexture", scene.gridPanel, scene.setCurrentCanTextureTo) };
+        scene.arrayOfButtonTextures = new[] { new Sprite("BottleIcon"), new Sprite("CanIcon") };
+        scene.ColaButton = Button("ColaButton", -6f, 3.5f, scene.openDesiredPanel);
+        scene.ColaButton.AddComponent<Image>();
+        scene.arrayOfBottleCoverTextures = Pictures("BottleCover");
+        scene.arrayOfCanCoverTextures = Pictures("CanCover");
+        scene.conveyBelt = Sprite("ConveyBelt", 9f, -2f, 30f, 0.4f).gameObject;
+        scene.arrayOfBottles = new List<GameObject>(BeltItems("Bottle", scene.conveyBelt, 2, -17.16f, 8.5f, false));
+        scene.arrayOfCans = new List<GameObject>(BeltItems("Can", scene.conveyBelt, 2, -17.16f, 8.5f, false));
+        scene.PrintingSound = new AudioClip("PrintingSound");
+        scene.ConveyBeltSound = new AudioClip("ConveyBeltSound");
+        scene.Fireworks = Particles("Fireworks");
+        scene.ScanningMachine = Sprite("ScanningMachine", 0f, 0.64f, 2f, 1.5f).gameObject;
+        scene.nextButton = NextButton("Next", 7f, -4f, 4, false);
+        scene.MachineButton = Sprite("MachineButton", 4f, -3.5f, 1f, 1f);
+        scene.indicator = Sprite("Indicator", 4f, -2.5f, 0.5f, 1f).gameObject;
+    }
+
+    static GameObject SealingMachine(string name)
+    {
+        GameObject machine = Make(name, 0.25f, 1.5f);
+        machine.AddComponent<Animator>();
+        machine.SetActive(false);
+        return machine;
+    }
+
+    static void Carbonation()
+    {
+        Camera(0f);
+        CarbonationScene scene = Make("CarbonationScene", 0f, 0f).AddComponent<CarbonationScene>();
+        scene.bottleSealingMachine = SealingMachine("BottleSealingMachine");
+        scene.AnimationClipName_Bottle = "BottleSealing";
+        scene.canSealingMachine = SealingMachine("CanSealingMachine");
+        scene.AnimationClipName_Can = "CanSealing";
+        scene.ConveyBeltLines = Sprite("ConveyBeltLines", 9f, -2f, 30f, 0.4f).gameObject;
+        scene.arrayOfBottles = BeltItems("Bottle", scene.ConveyBeltLines, 4, -17.35f, 4.25f, true);
+        scene.arrayOfCans = BeltItems("Can", scene.ConveyBeltLines, 4, -17.35f, 4.25f, true);
+        scene.arrayOfBottleTextures = Pictures("BottleCover");
+        scene.arrayOfCanTextures = Pictures("CanCover");
+        scene.carbonationMachine = Sprite("CarbonationMachine", -4f, 1.5f, 2f, 2f).gameObject;
+        scene.carbonPS = Make("CarbonationPS", 0f, -1f, scene.carbonationMachine);
+        scene.carbonPS.AddComponent<ParticleSystem>();
+        scene.CMHandle = Sprite("CMHandle", -2.63f, 1f, 0.6f, 0.6f).gameObject;
+        scene.ConveyBeltSound = new AudioClip("ConveyBeltSound");
+        scene.waterFillingSound = new AudioClip("WaterFillingSound");
+        scene.machineWorkingSound = new AudioClip("MachineWorkingSound");
+        scene.Fireworks = Particles("Fireworks");
+        scene.heart = Particles("Heart");
+        scene.nextButton = NextButton("Next", 7f, -4f, 5, false);
+        scene.indicator = Sprite("Indicator", 0f, 0f, 0.5f, 1f).gameObject;
     }
 }

@@ -57,8 +57,8 @@ public class DecorationScene : MonoBehaviour
     private Camera myCamera;
     private Vector3 location;
     /// <summary>
-    /// Static, so it survives scene loads and keeps growing with every pick, repeats included.
-    /// Nothing in this class clears it.
+    /// Static, so it survives the load of the carbonation scene. Start clears it, so each round
+    /// holds only its own picks, repeats included.
     /// </summary>
     public static List<int> selectedTextureNo = new List<int>();
     private int currentselectedTextureNo;
@@ -66,6 +66,7 @@ public class DecorationScene : MonoBehaviour
     void Start()
     {
         myCamera = Camera.main;
+        selectedTextureNo.Clear();
         // 0 means bottles and any other value means cans. The value also indexes
         // arrayOfButtonTextures and arrayOfPanels, so both need an entry for every item number.
         previousSelectedItem = SelectionScene.itemNumber;

@@ -30,15 +30,29 @@ public class GameTests
     }
 
     /// <summary>Plays from scene 0 up to the start of the given scene, with bottles or cans.</summary>
-    void PlayTo(int scene, string item)
+    static readonly string[] MakeCola = { "tap WaterValve", "wait 12.6", "tap Sugar", "wait 2", "tap Caramel", "wait 2", "tap Flavour", "wait 2", "tap Handle", "wait 7.6" };
+
+    void PlayTo(int scene, string item, int firstCover = 2, int secondCover = 3)
     {
         Play("press Play", "wait 1.1", "press " + item + "Button", "wait 1.1");
         if (scene > 2)
         {
-            Play("tap WaterValve", "wait 12.6", "tap Sugar", "wait 2", "tap Caramel", "wait 2", "tap Flavour", "wait 2");
-            Play("tap Handle", "wait 7.6", "drag 11.13,0.97 BottlePlace", "wait 7.6", "drag 11.13,0.97 BottlePlace", "wait 7.6");
+            Play(MakeCola);
+            Play("drag 11.13,0.97 BottlePlace", "wait 7.6", "drag 11.13,0.97 BottlePlace", "wait 7.6", "press Next", "wait 1.1");
+        }
+        foreach (int cover in scene > 3 ? new[] { firstCover, secondCover } : new int[0])
+        {
+            Play("press ColaButton", "wait 1", "press " + item + "Texture" + cover, "tap MachineButton", "wait 7.1");
+        }
+        if (scene > 3)
+        {
             Play("press Next", "wait 1.1");
         }
+    }
+
+    static string[] Covers(string item)
+    {
+        return Engine.objects.Where(o => o.name == item).Select(o => o.transform.Find("Cover").GetComponent<SpriteRenderer>().sprite.name).ToArray();
     }
 
     static GameObject Shown(string name)
@@ -117,14 +131,15 @@ public class GameTests
     [Fact]
     public void ColaMakingFillsTheBottles()
     {
-        PlayTo(3, "Bottle");
+        PlayTo(2, "Bottle");
+        Play(MakeCola);
+        Play("drag 11.13,0.97 BottlePlace", "wait 7.6", "drag 11.13,0.97 BottlePlace", "wait 7.6");
+        Assert.All(Engine.objects.Where(o => o.name == "BottleLiquid"), l => Assert.True(l.GetComponent<SpriteRenderer>().size.y > 4f));
+        Play("press Next", "wait 1.1");
         Assert.Equal(1, Count("loop WaterSound"));
         Assert.Equal(3, Count("particles PouringPS play"));
         Assert.Equal(2, Count("animation FillingMachine FillingMachineAnimation_Bottle"));
-        Assert.Equal(1, Count("shown Next"));
         Assert.Equal(1, Count("scene 3"));
-        GameObject[] bottles = Engine.objects.Where(o => o.name == "Bottle").ToArray();
-        Assert.All(bottles, b => Assert.True(b.transform.Find("BottleLiquid").GetComponent<SpriteRenderer>().size.y > 4f));
     }
 
     [Fact]
@@ -150,10 +165,40 @@ public class GameTests
     public void AnItemReleasedAwayFromItsPlaceGoesBack()
     {
         PlayTo(2, "Can");
-        Play("tap WaterValve", "wait 12.6", "tap Sugar", "wait 2", "tap Caramel", "wait 2", "tap Flavour", "wait 2");
-        Play("tap Handle", "wait 7.6", "drag 11.13,0.97 9,0");
+        Play(MakeCola);
+        Play("drag 11.13,0.97 9,0");
         Vector3 back = Shown("Can").transform.position;
         Assert.Equal(11.13f, back.x, 0.001f);
         Assert.Equal(0.97f, back.y, 0.001f);
+    }
+
+    [Fact]
+    public void DecorationPrintsThePickedCoverOnEachItem()
+    {
+        PlayTo(4, "Bottle");
+        Assert.Equal(2, Count("sound PrintingSound"));
+        Assert.Equal(1, Count("scene 4"));
+        Assert.Equal(new[] { 1, 2 }, DecorationScene.selectedTextureNo);
+    }
+
+    [Fact]
+    public void CarbonationSealsEachItemWearingItsCoverThenStops()
+    {
+        PlayTo(4, "Can");
+        Assert.Equal(new[] { "CanCover2", "CanCover2", "CanCover3", "CanCover3" }, Covers("Can"));
+        Play("tap CMHandle", "wait 6.5", "tap CMHandle", "wait 6.5", "tap CMHandle", "wait 6.5", "tap CMHandle", "wait 6.5");
+        Assert.Equal(4, Count("animation CanSealingMachine CanSealing"));
+        Assert.NotNull(Shown("Next"));
+        Play("tap CMHandle", "wait 6.5");
+        Assert.Equal(4, Count("particles CarbonationPS play"));
+    }
+
+    [Fact]
+    public void TheMachineButtonDoesNothingBeforeATextureIsPicked()
+    {
+        PlayTo(3, "Bottle");
+        Play("tap MachineButton", "wait 4");
+        Assert.Equal(0.64f, Shown("ScanningMachine").transform.position.y, 0.001f);
+        Assert.Equal(0, Count("sound PrintingSound"));
     }
 }
