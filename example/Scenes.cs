@@ -28,8 +28,8 @@ public static class Scenes
             case 4:
                 Carbonation();
                 break;
-            default:
-                Engine.Log("scene " + scene + " is not built yet");
+            case 5:
+                Last();
                 break;
         }
     }
@@ -93,6 +93,9 @@ public static class Scenes
     static void MainMenu()
     {
         Camera(0f);
+        SpriteRenderer background = Sprite("Background", 0f, 0f, 16f, 10f);
+        background.color = new Color(0.5f, 0.7f, 1f, 1f);
+        background.gameObject.AddComponent<ColorToNormal>();
         MainScene main = Make("MainScene", 0f, 0f).AddComponent<MainScene>();
         main.title = Sprite("Title", 0f, 3.5f, 6f, 1.5f).gameObject;
         main.LargeTank = Sprite("LargeTank", -4f, -1f, 3f, 4f).gameObject;
@@ -309,5 +312,33 @@ public static class Scenes
         scene.heart = Particles("Heart");
         scene.nextButton = NextButton("Next", 7f, -4f, 5, false);
         scene.indicator = Sprite("Indicator", 0f, 0f, 0.5f, 1f).gameObject;
+    }
+
+    static void Last()
+    {
+        Camera(-8f);
+        LastScene scene = Make("LastScene", 0f, 0f).AddComponent<LastScene>();
+        scene.car = Sprite("Truck", -7f, -1.5f, 4f, 2.5f).gameObject;
+        Sprite("Body", 0.5f, 0.3f, 3f, 2f, scene.car);
+        SpriteRenderer backDoor = Sprite("backDoor", -1.23f, 0.3f, 1.2f, 1.6f, scene.car);
+        backDoor.gameObject.AddComponent<BoxCollider2D>().size = backDoor.size;
+        Sprite("FrontTyre", 1.2f, -1f, 0.8f, 0.8f, scene.car);
+        Sprite("BackTyre", -1.2f, -1f, 0.8f, 0.8f, scene.car);
+        scene.carSpeed = 0.1f;
+        scene.TyreRotationSpeed = 5f;
+        scene.box = Sprite("Box", -3f, -3f, 1f, 1f).gameObject;
+        scene.carControllerButton = Button("CarButton", -5f, 3f, scene.StartCarButton);
+        scene.carControllerButton.SetActive(false);
+        scene.buttonPanel = Make("ButtonPanel", 9.3f, 0f);
+        NextButton("Home", -2f, 0f, 0, true, null, scene.buttonPanel);
+        Button("Rate", 2f, 0f, scene.RateUsButton, scene.buttonPanel);
+        scene.buttonPanel.SetActive(false);
+        scene.CarSound = new AudioClip("CarSound");
+        scene.Fireworks = Particles("Fireworks");
+        scene.heart = Particles("Heart");
+        scene.star = Particles("Star");
+        scene.CarFogPS = Particles("CarFogPS");
+        scene.indicator = Sprite("Indicator", 0f, 0f, 0.5f, 1f).gameObject;
+        scene.indicator.SetActive(false);
     }
 }

@@ -48,6 +48,10 @@ public class GameTests
         {
             Play("press Next", "wait 1.1");
         }
+        if (scene > 4)
+        {
+            Play("tap CMHandle", "wait 6.5", "tap CMHandle", "wait 6.5", "tap CMHandle", "wait 6.5", "tap CMHandle", "wait 6.5", "press Next", "wait 1.1");
+        }
     }
 
     static string[] Covers(string item)
@@ -200,5 +204,52 @@ public class GameTests
         Play("tap MachineButton", "wait 4");
         Assert.Equal(0.64f, Shown("ScanningMachine").transform.position.y, 0.001f);
         Assert.Equal(0, Count("sound PrintingSound"));
+    }
+
+    [Fact]
+    public void TheTruckTakesTheBoxAndDrivesOffThenHomeGoesBackToTheMenu()
+    {
+        PlayTo(5, "Bottle");
+        Play("drag Box backDoor", "wait 2.1", "press CarButton", "wait 3");
+        Transform truck = Shown("Truck").transform;
+        Assert.True(truck.position.x >= 5.83f);
+        Assert.Equal(truck, Shown("Box").transform.parent);
+        Assert.NotEqual(0f, Shown("FrontTyre").transform.rotation.eulerAngles.z);
+        Assert.Equal(1, Count("shown ButtonPanel"));
+        Assert.Equal(1, Count("stop CarSound"));
+
+        Play("press Rate", "press Home", "wait 1.1");
+        Assert.Equal(1, Count("open " + TsAdsManager.storePage));
+        Assert.Equal(2, Count("scene 0"));
+        Assert.Single(Engine.objects, o => o.name == "BackgroundMusic");
+    }
+
+    [Fact]
+    public void ASecondRoundWorksLikeTheFirstAndCarbonatesItsOwnCovers()
+    {
+        PlayTo(5, "Bottle", 1, 1);
+        Play("drag Box backDoor", "wait 2.1", "press CarButton", "wait 3", "press Home", "wait 1.1");
+        PlayTo(4, "Bottle");
+        Assert.Equal(new[] { "BottleCover2", "BottleCover2", "BottleCover3", "BottleCover3" }, Covers("Bottle"));
+    }
+
+    [Fact]
+    public void TheBoxReleasedAwayFromTheDoorGoesBack()
+    {
+        PlayTo(5, "Can");
+        Play("drag Box 0,2");
+        Assert.Equal(-3f, Shown("Box").transform.position.x, 0.001f);
+        Assert.Equal(-3f, Shown("Box").transform.position.y, 0.001f);
+        Assert.Null(Shown("CarButton"));
+    }
+
+    [Fact]
+    public void ATintFadesBackToWhite()
+    {
+        Play("wait 0.1");
+        SpriteRenderer background = Shown("Background").GetComponent<SpriteRenderer>();
+        Assert.True(background.color.r < 0.7f);
+        Play("wait 3");
+        Assert.True(background.color.r > 0.99f && background.color.g > 0.99f);
     }
 }

@@ -18,7 +18,7 @@ namespace UnityEngine
         /// <summary>Builds the objects of scene N, as the scene file would hold them.</summary>
         public static Action<int> builder;
         public static bool quit;
-        public static bool building;
+        internal static bool building;
         public static readonly List<GameObject> objects = new List<GameObject>();
         internal static int frame;
         internal static int sceneToLoad = -1;
