@@ -65,19 +65,18 @@ public static class Scenes
     static GameObject Button(string name, float x, float y, UnityAction onClick, GameObject parent = null)
     {
         GameObject button = Make(name, x, y, parent);
-        button.AddComponent<Button>().onClick.AddListener(onClick);
+        Button click = button.AddComponent<Button>();
+        if (onClick != null)
+        {
+            click.onClick.AddListener(onClick);
+        }
         return button;
     }
 
     /// <summary>A Play, Next or Home button, with its particles, shown or not.</summary>
     static GameObject NextButton(string name, float x, float y, int scene, bool shown, UnityAction onClick = null, GameObject parent = null)
     {
-        GameObject button = Make(name, x, y, parent);
-        Button click = button.AddComponent<Button>();
-        if (onClick != null)
-        {
-            click.onClick.AddListener(onClick);
-        }
+        GameObject button = Button(name, x, y, onClick, parent);
         GoToNextSceneScript next = button.AddComponent<GoToNextSceneScript>();
         next.sceneNumber = scene;
         next.hit = Particles(name + "Hit");
