@@ -10,6 +10,7 @@ public class GoToNextSceneScript : MonoBehaviour
     public bool showUnityInterstitial;
     public bool showChartboostAd;
     public ParticleSystem hit;
+    bool loading;
 
     // Use this for initialization
     void Start()
@@ -23,6 +24,13 @@ public class GoToNextSceneScript : MonoBehaviour
 
     void GoToNextScene()
     {
+        // A second tap while the fade and load run does nothing.
+        if (loading)
+        {
+            return;
+        }
+        loading = true;
+
         // Only the first enabled flag is honoured; the others are ignored.
         if (showAdmobInterstitial)
         {
